@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class LoadAd : MonoBehaviour {
+
+	void Start () {
+	
+	}
+	
+	void Update () {
+	
+	}
+}
