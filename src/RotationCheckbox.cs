@@ -1,0 +1,3 @@
+public class RotationCheckbox {
+	public static bool onCheckbox;
+}
