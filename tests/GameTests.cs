@@ -28,8 +28,8 @@ public class GameTests {
 		Task.Run(() => Assembly.Load("ScoreServer").EntryPoint.Invoke(null, new object[] { new[] { "--urls", url } }));
 		for (int i = 0; i < 100; i++)
 			try {
-				new TcpClient().Connect(new Uri(url).Host, new Uri(url).Port);
-				break;
+				using (new TcpClient("127.0.0.1", new Uri(url).Port))
+					break;
 			} catch (SocketException) {
 				Thread.Sleep(100);
 			}
@@ -55,9 +55,9 @@ public class GameTests {
 
 	static GameObject[] Crates () => Engine.objects.Where(o => o.GetComponent<Crate>() != null).ToArray();
 
-	/// Holds fire for the given frames, then releases it.
+	// Holds fire for a frame and the given seconds, then releases it.
 	static void Fire (float seconds) {
-		Do("Aim.PressFire", "wait " + seconds, "Aim.ReleaseFire");
+		Do("Aim.PressFire", FormattableString.Invariant($"wait {seconds}"), "Aim.ReleaseFire");
 	}
 
 	[Fact]
