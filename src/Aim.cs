@@ -70,8 +70,7 @@ public class Aim : MonoBehaviour
 			if(Input.GetMouseButtonDown(0) && baseCrateCount <= 0)
 			{
 				baseCrateCount ++;
-				Vector3 mousePos = (Vector3)Input.mousePosition;
-				Vector3 m = Camera.main.ScreenToWorldPoint(mousePos);
+				Vector3 m = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 				Instantiate(basePrefab, new Vector3(m.x, 2f, 0f), Quaternion.identity);
 				startText.text = string.Empty;
 				FadingTextManager.spawnText = "GO";
