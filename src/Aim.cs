@@ -29,7 +29,7 @@ public class Aim : MonoBehaviour
 
 	bool isLeftRotatePressed;
 	bool isRightRotatePressed;
-	Vector3 axis = new Vector3(0f, 0f, 1);
+	Vector3 axis = Vector3.forward;
 	float anglePerUpdate = 0.5f;
 	bool hasFired = true;
 

@@ -13,6 +13,7 @@ namespace UnityEngine {
 
 		public static Vector3 zero => new Vector3(0, 0, 0);
 		public static Vector3 up => new Vector3(0, 1, 0);
+		public static Vector3 forward => new Vector3(0, 0, 1);
 		public static Vector3 left => new Vector3(-1, 0, 0);
 		public static Vector3 right => new Vector3(1, 0, 0);
 		public float magnitude => MathF.Sqrt(x * x + y * y + z * z);
@@ -48,7 +49,7 @@ namespace UnityEngine {
 		/// <summary>
 		/// Rotates about z, then x, then y, as Unity does.
 		/// </summary>
-		public static Quaternion Euler (Vector3 euler) => AngleAxis(euler.y, Vector3.up) * AngleAxis(euler.x, Vector3.right) * AngleAxis(euler.z, new Vector3(0, 0, 1));
+		public static Quaternion Euler (Vector3 euler) => AngleAxis(euler.y, Vector3.up) * AngleAxis(euler.x, Vector3.right) * AngleAxis(euler.z, Vector3.forward);
 
 		public static Quaternion operator * (Quaternion a, Quaternion b) => new Quaternion(
 			a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y,

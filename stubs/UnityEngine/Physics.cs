@@ -124,7 +124,7 @@ namespace UnityEngine {
 			return new Vector3(((point.x - at.x) / halfWidth + 1) * Screen.width / 2, ((point.y - at.y) / orthographicSize + 1) * Screen.height / 2, point.z - at.z);
 		}
 
-		public Ray ScreenPointToRay (Vector3 point) => new Ray(ScreenToWorldPoint(point), new Vector3(0, 0, 1));
+		public Ray ScreenPointToRay (Vector3 point) => new Ray(ScreenToWorldPoint(point), Vector3.forward);
 	}
 
 	public class Renderer : Component {
