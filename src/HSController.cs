@@ -62,7 +62,7 @@ public class HSController : MonoBehaviour
 			haspostedscore = true;
 
 			_InitialSettings.isPaused = false;
-			StartCoroutine(waitabit (3.0f));;
+			StartCoroutine(waitabit (3.0f));
 		}
 	}
 
